@@ -52,6 +52,12 @@ namespace diagnostic_dashboard
 
             // Reset Messages
             status_lb.Items.Clear();
+
+#if DEBUG
+            // Debug builds replay sample unit lines, so the dashboard can be tried without a unit.
+            Debugger debugger = new() { serialHandler = cur_port };
+            debugger.fn_StartFakeRx();
+#endif
         }
 
         // User Controls

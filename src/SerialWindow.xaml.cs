@@ -41,6 +41,7 @@ namespace diagnostic_dashboard
             // With no port selected, nothing happens and the window stays open.
             if (sw_portlist.SelectedItem is string SelectedPort)
             {
+                current_port = SelectedPort;
                 main_refer!.label_serialport.Content = SelectedPort;
                 main_refer.SwapSerial(SelectedPort);
                 Close();
