@@ -9,5 +9,4 @@ namespace diagnostic_dashboard
         public const int MAX_MSG_COUNT = 3;
         public const int MENU_CATEGORIES = 7;
     }
-    public delegate void MessageStored();
 }
