@@ -7,7 +7,7 @@ namespace diagnostic_dashboard.Tests
     public class MessageStreamTests
     {
         // The first of Debugger's sample unit lines
-        private const string UNIT_LINE = "0193 1  75 300 112 1 13 0 1623 0 0 0 0 13 0 13 -112 -112 545 0 0 0 0 13 0 238 1.1 28 0 0 00000000 25 24 0 0 V2.03.0-a0 21060020 00000001 \"ab track twenty three\"";
+        internal const string UNIT_LINE = "0193 1  75 300 112 1 13 0 1623 0 0 0 0 13 0 13 -112 -112 545 0 0 0 0 13 0 238 1.1 28 0 0 00000000 25 24 0 0 V2.03.0-a0 21060020 00000001 \"ab track twenty three\"";
 
         [Fact]
         public void Decode_SampleLine_GivesTheFieldMapValues()

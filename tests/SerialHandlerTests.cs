@@ -13,7 +13,7 @@ namespace diagnostic_dashboard.Tests
     // runs in parallel with another.
     public class SerialHandlerTests
     {
-        private const string LINE_1 = "0193 1  75 300 112 1 13 0 1623 0 0 0 0 13 0 13 -112 -112 545 0 0 0 0 13 0 238 1.1 28 0 0 00000000 25 24 0 0 V2.03.0-a0 21060020 00000001 \"ab track twenty three\"";
+        private const string LINE_1 = MessageStreamTests.UNIT_LINE;
         private const string LINE_2 = "0194 1! 75 128 111 1 13 0 1600 0 0 0 0 13 0 13 -112 -112 545 0 0 0 0 12 0 241 1.1 28 0 0 00000000 25 24 0 0 V2.03.0-a0 21060020 00000001 \"ab track twenty three\"";
 
         // The unit's end of the link: a socat pty pair, one end for the program, one for the unit.
