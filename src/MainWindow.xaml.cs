@@ -146,7 +146,7 @@ namespace diagnostic_dashboard
             decoded = MessageStream.Decode(whole_message);
 
             // Push to Data Boxes
-            if (decoded.Count == 7)
+            if (decoded.Count == Constants.MENU_CATEGORIES)
             {
                 DataBoxes.Update(0, decoded[0]);
                 DataBoxes.Update(1, decoded[1]);
