@@ -41,8 +41,7 @@ namespace diagnostic_dashboard
             once_timer.Start();
 
             // Main Window GUI Setup
-            string buffer = "DSP-C Diagnostics Dashboard - " + Constants.SW_VERSION;
-            Title = buffer;
+            Title = "DSP-C Diagnostics Dashboard - " + Constants.SW_VERSION;
 
             // Message Parsing Setup
             SerialHandler.SerEventFinish += main_DataParse;
@@ -142,8 +141,7 @@ namespace diagnostic_dashboard
             string whole_message = cur_port.Get_Message();
 
             // Get array from parse
-            List<object> decoded = new();
-            decoded = MessageStream.Decode(whole_message);
+            List<object> decoded = MessageStream.Decode(whole_message);
 
             // Push to Data Boxes
             if (decoded.Count == Constants.MENU_CATEGORIES)
